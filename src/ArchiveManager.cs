@@ -12,9 +12,8 @@ public class ArchiveManager
     public static String GameInfo
     {
         set { PlayerPrefs.SetString(GameConst.ARCHIVE_GAME_INFO, value); }
-        // Returns null when nothing has been saved, so callers must handle a missing archive
-        // before parsing it.
-        get { return PlayerPrefs.GetString(GameConst.ARCHIVE_GAME_INFO, null); }
+        // Returns an empty string when nothing has been saved, which JsonConvert reads as no info.
+        get { return PlayerPrefs.GetString(GameConst.ARCHIVE_GAME_INFO, string.Empty); }
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Fires cannon particle effects that alternate sides, roughly every 1.5 to 2 seconds, reusing

@@ -2,6 +2,7 @@
 // around the game's scripts. Used by example/ and tests/ to clear the scene, start the game,
 // step frames, set input, platform and paths, and send the application messages.
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 
@@ -29,11 +30,12 @@ namespace Stubs
 
         /// <summary>
         /// A fresh scene: no objects, time 0, no handlers, the platform a desktop player, and
-        /// PlayerPrefs read from the data folder.
+        /// PlayerPrefs read from the data folder, which is made as a device has it.
         /// </summary>
         public static void Reset(string dataFolder, string streamingAssetsFolder)
         {
             Engine.Clear();
+            Directory.CreateDirectory(dataFolder);
             Recorded = null;
             AdsAvailable = true;
             Application.ClearLogHandlers();

@@ -58,6 +58,26 @@ namespace Tests
             return rows;
         }
 
+        protected static readonly string[] EmptyBoard = Rows(".........." );
+
+        /// <summary>
+        /// Every other cell taken: a one-cell piece fits, no larger piece does.
+        /// </summary>
+        protected static readonly string[] Checkerboard = Rows("1.1.1.1.1.", ".1.1.1.1.1");
+
+        /// <summary>
+        /// Ten rows repeating the given ones, with the changes as (row, text) pairs.
+        /// </summary>
+        protected static string[] Rows(params string[] pattern)
+        {
+            string[] rows = new string[10];
+            for (int row = 0; row < 10; row++)
+            {
+                rows[row] = pattern[row % pattern.Length];
+            }
+            return rows;
+        }
+
         /// <summary>
         /// Writes a saved game where the stand-in keeps PlayerPrefs: the board as ten rows of
         /// colour digits ('.' empty) and each slot's piece as (shape id, colour), id -1 for none.

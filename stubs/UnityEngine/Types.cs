@@ -275,7 +275,6 @@ namespace UnityEngine
             Stored stored = new Stored();
             stored.Strings = strings;
             stored.Ints = ints;
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(Path.Combine(Application.persistentDataPath, FileName), JsonSerializer.Serialize(stored));
         }
 

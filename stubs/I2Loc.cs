@@ -12,7 +12,7 @@ namespace I2.Loc
         /// <summary>
         /// The English text of the term, or null when there is no such term.
         /// </summary>
-        public static string GetTermTranslation(string Term)
+        public static string GetTermTranslation(string term)
         {
             if (terms == null)
             {
@@ -28,7 +28,7 @@ namespace I2.Loc
                 }
             }
             string text;
-            return terms.TryGetValue(Term, out text) ? text : null;
+            return terms.TryGetValue(term, out text) ? text : null;
         }
     }
 }

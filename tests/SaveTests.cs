@@ -53,19 +53,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ExceptionsAreWrittenToTheCrashLogButErrorsAndWarningsAreNot()
+        public void ExceptionsAreWrittenToTheCrashLogButErrorsAreNot()
         {
             Directory.CreateDirectory(DataFolder);
             File.WriteAllText(Path.Combine(DataFolder, "PlayerPrefs.json"), "{\"Strings\":{\"" + GameConst.ARCHIVE_GAME_INFO + "\":\"{\"}}");
 
             Start();
             Debug.LogError("an error");
-            Debug.LogWarning("a warning");
 
             string log = File.ReadAllText(Path.Combine(DataFolder, "log.txt"));
             Assert.Contains("JsonSerializationException", log);
             Assert.DoesNotContain("an error", log);
-            Assert.DoesNotContain("a warning", log);
         }
     }
 }

@@ -44,12 +44,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Rotations are stored, not applied.
+    /// </summary>
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
     }
 
     public struct Color
@@ -80,7 +79,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4,
@@ -105,11 +103,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time
-        {
-            get { return (float)Engine.now; }
-        }
-
         public static float deltaTime { get; internal set; }
     }
 
@@ -194,11 +187,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Application.Log(message.ToString(), Environment.StackTrace, LogType.Log);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Application.Log(message.ToString(), Environment.StackTrace, LogType.Warning);
         }
 
         public static void LogError(object message)

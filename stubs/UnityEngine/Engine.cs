@@ -99,7 +99,7 @@ namespace UnityEngine
         /// </summary>
         internal static void AwakeTree(GameObject go)
         {
-            if (!go.activeInHierarchy)
+            if (go.destroyed || !go.activeInHierarchy)
             {
                 return;
             }
@@ -279,9 +279,9 @@ namespace UnityEngine
                     Call(behaviour, "OnDestroy");
                 }
             }
+            MarkDestroyed(go);
             go.transform.SetParent(null, false);
             roots.Remove(go);
-            MarkDestroyed(go);
             behaviours.RemoveAll(behaviour => behaviour.destroyed);
         }
 

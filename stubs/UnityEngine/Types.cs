@@ -79,7 +79,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Warning = 2,
         Log = 3,
         Exception = 4,
     }
@@ -161,7 +160,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random random = new System.Random();
+        private static readonly System.Random random = new System.Random();
 
         /// <summary>
         /// max is excluded.
@@ -174,11 +173,6 @@ namespace UnityEngine
         public static float Range(float min, float max)
         {
             return min + (float)random.NextDouble() * (max - min);
-        }
-
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
         }
     }
 

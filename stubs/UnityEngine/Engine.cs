@@ -301,9 +301,8 @@ namespace UnityEngine
         /// Copies the whole hierarchy with its components and their field values: lists are
         /// copied, and references to objects inside the copied hierarchy point at the copies.
         /// </summary>
-        internal static T Clone<T>(T original, Transform parent) where T : Object
+        internal static GameObject Clone(GameObject source)
         {
-            GameObject source = original is GameObject ? original as GameObject : (original as Component).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
             List<Component> sources = new List<Component>();
             GameObject copy = CloneTree(source, map, sources);
@@ -325,7 +324,7 @@ namespace UnityEngine
                 }
             }
             copy.SetActive(source.activeSelf);
-            return (T)map[original];
+            return copy;
         }
 
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, List<Component> sources)

@@ -41,18 +41,20 @@ namespace UnityEngine
             Engine.Destroy(obj);
         }
 
+        /// <summary>
+        /// The game instantiates game objects only.
+        /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Engine.Clone(original, null);
+            return (T)(Object)Engine.Clone(original as GameObject);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = Engine.Clone(original, null);
-            Transform root = copy is GameObject ? (copy as GameObject).transform : (copy as Component).transform;
-            root.position = position;
-            root.rotation = rotation;
-            return copy;
+            GameObject copy = Engine.Clone(original as GameObject);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
+            return (T)(Object)copy;
         }
     }
 

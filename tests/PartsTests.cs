@@ -96,13 +96,15 @@ namespace Tests
 
             int start = Output.GetStringBuilder().Length;
             CannonCtrl.Instance.Init();
-            Play("wait 10");
+            // The second shot comes 1.5 to 2 s after the first.
+            Play("wait 2.1");
+            Assert.Equal(-cannons.transform.GetChild(1).localPosition.x, cannons.transform.GetChild(2).localPosition.x);
+            Assert.Equal(380, Math.Abs(cannons.transform.GetChild(1).localPosition.x));
+            Play("wait 8");
             string output = Output.ToString().Substring(start);
 
             Assert.Contains("> sound Whistling", output);
             Assert.True(output.Split(new[] { "> sound Cannon" }, StringSplitOptions.None).Length - 1 >= 5);
-            Assert.Equal(-cannons.transform.GetChild(1).localPosition.x, cannons.transform.GetChild(2).localPosition.x);
-            Assert.Equal(380, Math.Abs(cannons.transform.GetChild(1).localPosition.x));
             Assert.True(cannons.transform.childCount <= 4);
         }
 

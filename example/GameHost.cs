@@ -159,8 +159,8 @@ namespace Example
         }
 
         /// <summary>
-        /// Presses the piece in the slot and moves it so that its first cell lies on the board's
-        /// column and row, holding it 0.3 s so the lift tween has ended.
+        /// Presses the piece in the slot and moves it so that the top-left corner of its printed
+        /// shape lies on the board's column and row, holding it 0.3 s so the lift tween has ended.
         /// </summary>
         private bool Hold(int slotNumber, int column, int row)
         {
@@ -174,9 +174,15 @@ namespace Example
             SetPointer(slot.position.x / Unit + ScreenWidth / 2f, slot.position.y / Unit + ScreenHeight / 2f, true);
             heldSlot = slot.gameObject;
             heldSlot.SendMessage("OnPress", true);
-            // The piece is now on the board at scale 1; its first cell keeps this offset.
-            float offsetX = piece.GetChild(0).position.x - piece.position.x;
-            float offsetY = piece.GetChild(0).position.y - piece.position.y;
+            // The piece is now on the board at scale 1; the top-left corner of its printed shape
+            // (smallest x, largest y of its cells, as AppendPiece starts from) keeps this offset.
+            float offsetX = float.MaxValue;
+            float offsetY = float.MinValue;
+            foreach (Transform cell in piece)
+            {
+                offsetX = Math.Min(offsetX, cell.position.x - piece.position.x);
+                offsetY = Math.Max(offsetY, cell.position.y - piece.position.y);
+            }
             float x = (column - 4.5f) * 70 * Unit - offsetX;
             float y = (7 - row) * 70 * Unit - offsetY;
             // The game holds the piece 200 px above the pointer.

@@ -5,7 +5,7 @@ namespace Tests
     public class PlayTests : GameTest
     {
         // Shape ids: 0 one cell, 1 two cells side by side, 2 two cells one above the other,
-        // 18 a 3 x 3 square.
+        // 16 an L printed ..#/..#/###, 18 a 3 x 3 square.
 
         [Fact]
         public void AHeldPieceHighlightsItsCellsOnlyWhenAllAreFreeAndIsPlacedOnRelease()
@@ -23,6 +23,23 @@ namespace Tests
 
             Assert.Equal("...2.44...", Board()[4]);
             Assert.Contains("Slot 1: empty", Game.Screen());
+        }
+
+        [Fact]
+        public void AHeldPieceLiesWithTheTopLeftCornerOfItsPrintedShapeOnTheTypedCell()
+        {
+            Save(EmptyBoard, new[,] { { 2, 4 }, { 16, 5 }, { 0, 6 } });
+            Start();
+
+            Play("hold 1 9 8");
+            Assert.Equal(".........+", Board()[8]);
+            Assert.Equal(".........+", Board()[9]);
+            Play("release", "hold 2 3 6");
+
+            string[] rows = Board();
+            Assert.Equal(".....+....", rows[6]);
+            Assert.Equal(".....+....", rows[7]);
+            Assert.Equal("...+++...4", rows[8]);
         }
 
         [Fact]

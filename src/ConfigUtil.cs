@@ -128,5 +128,6 @@ public class ConfigUtil : MonoBehaviour {
         } else {
             action (www.text);
         }
+        www.Dispose ();
     }
 }

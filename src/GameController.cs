@@ -64,6 +64,9 @@ public class GameController : MonoBehaviour
 
     public void Replay()
     {
+        // ShowGameOver compares against the archived best, so the best of the game that ends
+        // here is saved before the next one starts.
+        ArchiveManager.TopScore = topScore;
         // A new game starts outside the revive flow, so the next ad click counts as a refresh.
         prepareDead = false;
 

@@ -55,9 +55,8 @@ public class ResourcesManager : MonoBehaviour
     /// </summary>
     public void LoadAsyn<T>(string path, Action<float> progressAction, Action<T> completeAction) where T : UnityEngine.Object
     {
-        // Loads untyped and casts afterwards. If the asset is not a T, the cache stores null and
-        // the callback receives null.
-        ResourceRequest rr = Resources.LoadAsync(path);
+        // Loads as T, so an asset of another type at the same path is passed over.
+        ResourceRequest rr = Resources.LoadAsync<T>(path);
         StartCoroutine(LoadResourceAsyn(rr, path, progressAction, completeAction));
     }
 
@@ -77,16 +76,15 @@ public class ResourcesManager : MonoBehaviour
                 }
                 yield return null;
             }
-            // When nothing was found, the completion callback is never called, so callers get no
-            // failure signal.
-            if (rr.asset != null)
+            // When nothing was found, the completion callback receives null.
+            var asset = rr.asset as T;
+            if (asset != null)
             {
-                var asset = rr.asset as T;
                 Cache[path] = asset;
-                if (completeAction != null)
-                {
-                    completeAction(asset);
-                }
+            }
+            if (completeAction != null)
+            {
+                completeAction(asset);
             }
         }
     }

@@ -75,8 +75,18 @@ namespace Tests
 
             TextAsset terms = resources.Load<TextAsset>("I2Languages");
             Assert.Same(terms, resources.Load<TextAsset>("I2Languages"));
-            resources.LoadAsyn<AudioClip>("Audio/Down", progress.Add, clip => loaded = clip);
-            Play("wait 0.1");
+            // A text asset beside the clip comes first at the path.
+            string text = Path.Combine(AppContext.BaseDirectory, "Resources", "Audio", "Down.txt");
+            File.WriteAllText(text, "not a clip");
+            try
+            {
+                resources.LoadAsyn<AudioClip>("Audio/Down", progress.Add, clip => loaded = clip);
+                Play("wait 0.1");
+            }
+            finally
+            {
+                File.Delete(text);
+            }
             resources.ClearCache();
 
             Assert.Equal(new[] { 0f }, progress);

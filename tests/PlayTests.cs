@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace Tests
@@ -179,6 +180,69 @@ namespace Tests
             string output = Play("drag 1 1 0", "wait 2");
 
             Assert.Contains("Popup GameOver: NewHighScoreLabel \"150\" NewHighLabel \"New best!\"", output);
+        }
+
+        [Fact]
+        public void AfterANewBestTheNextGameIsComparedWithIt()
+        {
+            string[] board = (string[])Checkerboard.Clone();
+            board[9] = "111111111.";
+            Save(board, new[,] { { 0, 2 }, { 18, 4 }, { -1, -1 } }, score: 100000, best: 100, hp: 0);
+            Start();
+            Play("drag 1 9 9", "wait 3", "click PopPanel/GameOver/ReplayButton");
+
+            PlayUntilNoPieceFits();
+            string output = Play("wait 2", "click PopPanel/Refresh/bg/CloseButton");
+
+            Assert.Matches("Popup GameOver: ScoreLabel \"[1-9][0-9]*\"\r?\n", output);
+        }
+
+        /// <summary>
+        /// Each turn the first offered piece that fits goes to the first place where it fits, row
+        /// by row, until the game says that no piece fits.
+        /// </summary>
+        private void PlayUntilNoPieceFits()
+        {
+            for (int turn = 0; turn < 500 && !Game.Screen().Contains("Popup Tips"); turn++)
+            {
+                string[] board = Board();
+                string[] lines = Game.Screen().Replace("\r", string.Empty).Split('\n');
+                string move = "wait 1";
+                for (int i = 0; i < lines.Length && move == "wait 1"; i++)
+                {
+                    List<string> shape = new List<string>();
+                    for (int j = i + 1; lines[i].StartsWith("Slot") && j < lines.Length && lines[j].StartsWith("  "); j++)
+                    {
+                        shape.Add(lines[j].Substring(2));
+                    }
+                    for (int row = 0; shape.Count > 0 && row + shape.Count <= 10 && move == "wait 1"; row++)
+                    {
+                        for (int column = 0; column + shape[0].Length <= 10 && move == "wait 1"; column++)
+                        {
+                            if (Fits(board, shape, row, column))
+                            {
+                                move = "drag " + lines[i][5] + " " + column + " " + row;
+                            }
+                        }
+                    }
+                }
+                Play(move, "wait 1");
+            }
+        }
+
+        private static bool Fits(string[] board, List<string> shape, int row, int column)
+        {
+            for (int r = 0; r < shape.Count; r++)
+            {
+                for (int c = 0; c < shape[r].Length; c++)
+                {
+                    if (shape[r][c] == '#' && board[row + r][column + c] != '.')
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
         }
     }
 }

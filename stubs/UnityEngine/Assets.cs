@@ -30,7 +30,8 @@ namespace UnityEngine
     public static class Resources
     {
         /// <summary>
-        /// Text files load as TextAsset, .wav files as AudioClip (length from the header).
+        /// Text files load as TextAsset, .wav files as AudioClip (length from the header); the
+        /// first file of the type, by name, is the one loaded.
         /// </summary>
         public static T Load<T>(string path) where T : Object
         {
@@ -39,7 +40,9 @@ namespace UnityEngine
             {
                 return null;
             }
-            foreach (string file in Directory.GetFiles(folder, Path.GetFileName(path) + ".*"))
+            string[] files = Directory.GetFiles(folder, Path.GetFileName(path) + ".*");
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
             {
                 T asset = LoadFile(file) as T;
                 if (asset != null)
@@ -85,9 +88,9 @@ namespace UnityEngine
             return 0;
         }
 
-        public static ResourceRequest LoadAsync(string path)
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
-            return new ResourceRequest(Load<Object>(path));
+            return new ResourceRequest(Load<T>(path));
         }
     }
 
@@ -119,7 +122,7 @@ namespace UnityEngine
     /// <summary>
     /// Reads local files, given as file:// URLs or plain paths.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -140,6 +143,13 @@ namespace UnityEngine
         public bool isDone
         {
             get { return true; }
+        }
+
+        /// <summary>
+        /// The file was read whole, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 

@@ -304,6 +304,7 @@ public class DieView : UIView
         t.ReadPixels(new Rect(0, height, width, height), 0, 0, false);
         t.Apply();
         byte[] byt = t.EncodeToPNG();
+        Destroy(t);
 
         // The path is only logged. The image is sent from memory and not written there.
         string path = Application.persistentDataPath + "/" + Time.time + ".png";

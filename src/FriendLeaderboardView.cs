@@ -161,9 +161,7 @@ public class FriendLeaderboardView : UIView
         // Each slot is Screen.width / 7 wide and the target is offset by three slots; with index
         // 10 on a 700 px screen dx = (7 * 700) / 7 = 700.
         float dx = ((tempIndex - 3) * Screen.width) / 7f;
-        // This tests the stored fromIndex rather than index, so whether the row scrolls for the
-        // toIndex step depends on where the move started.
-        if (listCount <= 7 || fromIndex <= 7)
+        if (listCount <= 7 || index <= 7)
         {
             if (action != null)
             {

@@ -479,14 +479,15 @@ public class GameView : UIView {
         EventCenter.StopListening<bool>(ActionTag.RotaBtnOverrideSorting, RotaBtnOverrideSorting);
          EventCenter.StopListening<Text>(ActionTag.SetRotaChanceText, SetRotaChanceText);
         EventCenter.StopListening<string>(ActionTag.RewardVideoShow, RewardVideoShow);
-        // The countdowns and the reward-ad callback are released here, so re-enabling the view
-        // registers listeners again without new timers being created.
-        refreshText.Destroy();
-        rotateText.Destroy();
-        RewardVideoAd.unregisterDidReceive();
     }
     void OnDestroy()
     {
-        
+        // The countdowns, the reward-ad callback and the button materials are made once, in
+        // Start and Init, so they are released only with the view; re-enabling it keeps them.
+        refreshText.Destroy();
+        rotateText.Destroy();
+        RewardVideoAd.unregisterDidReceive();
+        Destroy(refreshButtonImage.material);
+        Destroy(rotateButtonImage.material);
     }
 }

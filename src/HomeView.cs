@@ -178,10 +178,12 @@ public class HomeView : UIView {
 		Analysis.LogGoodLuckyADClickEvent();
 		LFHelper.ShowTryAd(obj =>
 		{
-			// tipsView is set only by CreatTipsView. It is null here unless an earlier ad flow has
-			// created it.
+			// tipsView is set only by CreatTipsView, so the tip view is made here first.
 			if(!obj)
+			{
+				CreatTipsView();
 				tipsView.ShowTips("Uh-oh, the surprise gone misssing...", 1f, null, 55);
+			}
 		});
 	}
 
@@ -254,7 +256,7 @@ public class HomeView : UIView {
     {
         GameController.currentGameMode = GameMode.Normal;
         ShowTopScores(I2.Loc.LocalizationManager.GetTermTranslation("Score") + ":" + ArchiveManager.TopScore);
-        SoundManager.Instance.SetCanPlaySoundEffect(ArchiveManager.Silence);
+        SoundManager.Instance.SetCanPlaySoundEffect(!ArchiveManager.Silence);
         RefreshSelfLeaderboardPosition();
         if(!stopAdAnimation)
         {

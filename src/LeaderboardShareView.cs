@@ -56,6 +56,7 @@ public class LeaderboardShareView : UIView {
 		t.ReadPixels (new Rect (originalX, originalY, realWidth, realHeight), 0, 0, false);
 		t.Apply ();
 		byte[] byt = t.EncodeToPNG ();
+		Destroy (t);
 
 		// Time.time keeps file names distinct between shares. Files are never deleted here.
 		string path = Application.persistentDataPath + "/" + Time.time + ".png";

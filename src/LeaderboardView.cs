@@ -150,9 +150,9 @@ public class LeaderboardView :UIView
         LeaderboardShareView shareView = Create<LeaderboardShareView>();
         AddSubview(shareView);
 
-        // Always shares the Normal-mode figures and the last saved position, whichever tab is
-        // open.
-        shareView.FillData(ArchiveManager.leaderboardPosition, ArchiveManager.TopScore, normalInfo.selfAvatarTexture, normalInfo.selfDisplayName);
+        // Always shares the Normal-mode figures and the last saved position, which only the
+        // Normal board sets, whichever tab is open.
+        shareView.FillData(ArchiveManager.leaderboardPosition, normalInfo.selfScore, normalInfo.selfAvatarTexture, normalInfo.selfDisplayName);
     }
 
     void OnNormalClick(GameObject go)
@@ -337,8 +337,8 @@ public class LeaderboardView :UIView
         {
             if (success)
             {
-                // The server is behind, so the local best is uploaded. If the upload fails,
-                // completeAction is never called and the loading view stays open.
+                // The server is behind, so the local best is uploaded. A failed upload fails the
+                // check.
                 if (value < localScore)
                 {
                     SocialUtil.UpdateScore(leaderBoardName, localScore, updateSuccess =>
@@ -354,6 +354,10 @@ public class LeaderboardView :UIView
                                 timeInfo.selfScore = ArchiveManager.TopScore;
                             }
                             completeAction(true);
+                        }
+                        else
+                        {
+                            completeAction(false);
                         }
                     });
                 }
@@ -406,8 +410,10 @@ public class LeaderboardView :UIView
             selfPositionLabel.text = position.ToString();
 
             // A positive value means the player climbed. Example: previous position 80, new
-            // position 60 gives a change of 20, shown as up 20.
-            int changeValue = ArchiveManager.leaderboardPosition - position;
+            // position 60 gives a change of 20, shown as up 20. Only the Normal board has a saved
+            // position, so the Time board shows no movement.
+            int lastPosition = currentMode == GameMode.Normal ? ArchiveManager.leaderboardPosition : -1;
+            int changeValue = lastPosition - position;
 
             statusLabel.gameObject.SetActive(true);
             statusSprite.gameObject.SetActive(true);
@@ -428,7 +434,7 @@ public class LeaderboardView :UIView
                 selfShareButton.SetActive(true);
 
             }
-            else if (changeValue == 0 || ArchiveManager.leaderboardPosition == -1)
+            else if (changeValue == 0 || lastPosition == -1)
             {
                 statusLabel.gameObject.SetActive(false);
                 statusSprite.gameObject.SetActive(false);
@@ -447,14 +453,15 @@ public class LeaderboardView :UIView
                 statusLabel.color = slipColor;    
             }
 
-            if (changeValue != 0 && ArchiveManager.leaderboardPosition != -1)
+            if (changeValue != 0 && lastPosition != -1)
             {
                 findSelf(position);
             }
-            // Becomes the baseline for the next visit's movement. This happens on every refresh,
-            // including tab switches, so switching between modes compares the two boards with each
-            // other.
-            ArchiveManager.leaderboardPosition = position;
+            // The Normal position becomes the baseline for the next visit's movement.
+            if (currentMode == GameMode.Normal)
+            {
+                ArchiveManager.leaderboardPosition = position;
+            }
         };
 
 

@@ -289,11 +289,10 @@ public class NoviceView : UIView
         lBtn1.SetActive(false);
         lBtn2.SetActive(false);
         lBtn3.SetActive(false);
-        // These kill tweens on the transforms, while the fades were started on the Images.
-        // Deactivating the lights is what hides them.
-        lBtn1.transform.DOKill();
-        lBtn2.transform.DOKill();
-        lBtn3.transform.DOKill();
+        // The fades were started on the Images, so they are killed there.
+        lBtn1.GetComponent<Image>().DOKill();
+        lBtn2.GetComponent<Image>().DOKill();
+        lBtn3.GetComponent<Image>().DOKill();
         Novice.SetNum(7);
         SetMask(Novice.num);
         Analysis.LogRotateBtnShowEvent();
@@ -316,8 +315,8 @@ public class NoviceView : UIView
         btn2.raycastTarget = isTF;
         btn3.raycastTarget = isTF;
         // Only re-enables that event when RefreshButton is active. GameObject.Find returns only
-        // active objects, so it must exist and be active here.
-        if (GameObject.Find("RefreshButton").activeSelf)
+        // active objects, so an inactive button is not found.
+        if (GameObject.Find("RefreshButton") != null)
         {
             EventCenter.TriggerEvent(3011, isTF);
         }

@@ -158,7 +158,8 @@ public class StopView : UIView
 
     void MusicToggleOnClick()
     {
-        SoundManager.Instance.SetCanPlaySoundEffect(_MusicToggle.GetComponent<Toggle>().isOn);
+        // The toggle is on when silent, so effects play only while it is off.
+        SoundManager.Instance.SetCanPlaySoundEffect(!_MusicToggle.GetComponent<Toggle>().isOn);
         ArchiveManager.Silence = _MusicToggle.GetComponent<Toggle>().isOn;
     }
 

@@ -52,14 +52,13 @@ public class UICanvas : UIView
     public static UICanvas Instance { get { return instance; } }
     public void ReturnToRoot()
     {
-        if (subviews.Count == 1)
+        // A view with a transition leaves subviews only when its hide ends, so each view above the
+        // root is asked once to leave, from the top down, and then the root is shown again.
+        for (int i = subviews.Count - 1; i > 0; i--)
         {
-            subviews[0].Show(null);
-            return;
+            subviews[i].RemoveFromSuperview();
         }
-        RemoveLastView();
-        // Removes one view per call until only the root remains, then shows it again.
-        ReturnToRoot();
+        subviews[0].Show(null);
     }
 
     public T GotoView<T>() where T : UIView

@@ -339,6 +339,8 @@ public class UIView : MonoBehaviour
             gameObject.AddComponent<UIRaycaster>();
         }
 
+        // A nested canvas keeps its parent's order unless it overrides the sorting.
+        canvas.overrideSorting = true;
         canvas.sortingOrder = layerNum;
     }
 

@@ -162,15 +162,23 @@ public class BannerStrategyController : BaseStrategyController
                 {
                     Newtonsoft.Json.JsonSerializerSettings setting = new Newtonsoft.Json.JsonSerializerSettings();
                     setting.NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore;
-                    // Only the first config is used. An empty configs list or a missing service_96
-                    // object would throw here.
-                    BannerStrategy tempStrategy = Newtonsoft.Json.JsonConvert.DeserializeObject<MainBannerStrategyModelPackage>(strategy, setting).service_96.configs[0];
-                    // A remote strategy with the switch off is discarded, and the current strategy
-                    // stays in force.
+                    // Only the first config is used. A payload without one changes nothing.
+                    BannerStrategyModelPackage package = Newtonsoft.Json.JsonConvert.DeserializeObject<MainBannerStrategyModelPackage>(strategy, setting).service_96;
+                    if (package == null || package.configs == null || package.configs.Count == 0)
+                    {
+                        return;
+                    }
+                    BannerStrategy tempStrategy = package.configs[0];
+                    // A remote strategy with the switch off turns the banner off; the rest of the
+                    // current strategy stays in force.
                     if (tempStrategy.banner_switch)
                     {
                         bannerStrategy = tempStrategy;
                         bannerStrategy.local = false;
+                    }
+                    else
+                    {
+                        bannerStrategy.banner_switch = false;
                     }
                     Debug.Log("拿到banner策略：" + tempStrategy.banner_switch);
                 }

@@ -6,4 +6,5 @@ public enum BannerViewState
 	None = 0,
 	Home = 1,
 	Game = 2,
+	UP = 3,
 }

@@ -113,14 +113,24 @@ public class FullStrategyController : BaseStrategyController
                 {
                     Newtonsoft.Json.JsonSerializerSettings setting = new Newtonsoft.Json.JsonSerializerSettings();
                     setting.NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore;
-                    FullStrategy tempStrategy = Newtonsoft.Json.JsonConvert.DeserializeObject<MainFullStrategyModelPackage>(strategy, setting).service_95.configs[0];
+                    FullStrategyModelPackage package = Newtonsoft.Json.JsonConvert.DeserializeObject<MainFullStrategyModelPackage>(strategy, setting).service_95;
+                    if (package == null || package.configs == null || package.configs.Count == 0)
+                    {
+                        return;
+                    }
+                    FullStrategy tempStrategy = package.configs[0];
                     if (tempStrategy.full_switch_new)
                     {
                         fullStrategy = tempStrategy;
                         fullStrategy.local = false;
-                        // triggerTimes is not reset, so if the count has already passed the new
-                        // nextTimes, == never matches again.
+                        // The count starts again with the new strategy, so its first-ad point is
+                        // still ahead.
+                        triggerTimes = 0;
                         nextTimes = fullStrategy.full_starter_times;
+                    }
+                    else
+                    {
+                        fullStrategy.full_switch_new = false;
                     }
                     Debug.Log("拿到full策略：" + tempStrategy.full_switch_new);
                 }

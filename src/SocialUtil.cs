@@ -309,8 +309,7 @@ public class SocialUtil
 										if (completeAction != null) completeAction(false);
 								});
 				};
-				// If this login fails, completeAction is never called, so callers must not wait on
-				// it.
+				// If this login fails, completeAction is told so.
 				if (!PlayFabClientAPI.IsClientLoggedIn())
 				{
 						PlayFabLogin(delegate(bool obj)
@@ -318,6 +317,10 @@ public class SocialUtil
 								if (obj)
 								{
 										updateScore();
+								}
+								else if (completeAction != null)
+								{
+										completeAction(false);
 								}
 						});
 				}
@@ -355,6 +358,10 @@ public class SocialUtil
 								{
 										updateScore();
 								}
+								else if (completeAction != null)
+								{
+										completeAction(false);
+								}
 						});
 				}
 				else
@@ -386,14 +393,13 @@ public class SocialUtil
 								},
 								delegate(PlayFabError obj)
 								{
-										// Errors also report success with 0, so callers cannot
-										// tell a failed read from a zero score.
-										completeAction(true, 0);
+										// Errors report a failed read, not a zero score.
+										completeAction(false, 0);
 										Debug.LogError(obj.ErrorMessage);
 								});
 				};
 
-				// If login fails here, completeAction is never invoked.
+				// If login fails here, completeAction reports a failed read.
 				if (!PlayFabClientAPI.IsClientLoggedIn())
 				{
 						PlayFabLogin(delegate(bool obj)
@@ -401,6 +407,10 @@ public class SocialUtil
 								if (obj)
 								{
 										getSelfScoreAction();
+								}
+								else
+								{
+										completeAction(false, 0);
 								}
 						});
 				}
@@ -431,7 +441,7 @@ public class SocialUtil
 								},
 								delegate(PlayFabError obj)
 								{
-										completeAction(true, 0);
+										completeAction(false, 0);
 										Debug.LogError(obj.ErrorMessage);
 								});
 				};
@@ -443,6 +453,10 @@ public class SocialUtil
 								if (obj)
 								{
 										getSelfScoreAction();
+								}
+								else
+								{
+										completeAction(false, 0);
 								}
 						});
 				}

@@ -7,8 +7,8 @@ using Facebook.Unity;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Scene singleton that downloads images one at a time and keeps each result as a 50x50 sprite in
-/// memory, keyed by URL.
+/// Scene singleton that downloads images one at a time and keeps each result as a sprite of the
+/// whole image in memory, keyed by URL.
 /// </summary>
 public class WebImageManager : MonoBehaviour
 {
@@ -17,7 +17,6 @@ public class WebImageManager : MonoBehaviour
 		private bool working;
 		private List<Task> taskList = new List<Task>();
 		private Dictionary<string, Sprite> imageCache = new Dictionary<string, Sprite>();
-		private Rect spriteRect = new Rect(0, 0, 50, 50);
 		private Vector2 pivot = new Vector2(0.5f, 0.5f);
 
 		public static WebImageManager Instance
@@ -75,9 +74,8 @@ public class WebImageManager : MonoBehaviour
 				{
 						if (texture != null)
 						{
-								// The rect is fixed at 50x50, so a texture smaller than that makes
-								// Sprite.Create fail.
-								sprite = Sprite.Create(texture, spriteRect, pivot);
+								// The rect covers the whole texture, whatever size the image has.
+								sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), pivot);
 						}
 						imageCache[url] = sprite;
 				}
@@ -105,6 +103,7 @@ public class WebImageManager : MonoBehaviour
 				{
 						completeAction(url, null);
 				}
+				www.Dispose();
 		}
 
 		private bool hasCache(string url)

@@ -112,10 +112,9 @@ public class ConfigUtil : MonoBehaviour {
     }
     void LoadLines (string path, System.Action<string[]> action) {
         StartCoroutine (LoadText (path, (obj) => {
-            // Splitting only on "\r\n" means a file with plain "\n" line endings comes through as
-            // a single line. Blank lines are removed, so the row numbers count only non-empty
-            // lines.
-            action (obj.Split (new string[] { "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries));
+            // Lines may end in "\r\n" or "\n". Blank lines are removed, so the row numbers count
+            // only non-empty lines.
+            action (obj.Split (new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries));
         }));
     }
     IEnumerator LoadText (string path, System.Action<string> action) {

@@ -236,7 +236,8 @@ public class Eliminate : MonoBehaviour {
 
         foreach (Transform item in this.transform)
         {
-            if(item.name != "posGo")          //排除放置方块的对象
+            // A piece held in a drag also sits here, as a holder with no sprite of its own.
+            if(item.name != "posGo" && item.GetComponent<UISprite>() != null)          //排除放置方块的对象
             {
                 Node node = new Node();
                 // Positions are rounded to one decimal the same way as for Conversion so that they

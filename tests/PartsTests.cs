@@ -44,7 +44,7 @@ namespace Tests
             Start();
             Directory.CreateDirectory(Application.streamingAssetsPath);
             string file = Path.Combine(Application.streamingAssetsPath, "rows-" + Guid.NewGuid().ToString("N") + ".csv");
-            File.WriteAllText(file, "rows of the test\r\nid,name\r\n1,first\r\n\r\n2,second\r\n");
+            File.WriteAllText(file, "rows of the test\r\nid,name\n1,first\r\n\r\n2,second\n");
             List<Row> loaded = null;
             try
             {

@@ -38,6 +38,9 @@ namespace Tests
             Assert.Contains("\"Colour\":\"block2\"", PlayerPrefs.GetString(GameConst.ARCHIVE_GAME_INFO, null));
             Assert.Equal(40, PlayerPrefs.GetInt(GameConst.ARCHIVE_CURRENT_SCORE, 0));
             Assert.Equal(1, PlayerPrefs.GetInt(GameConst.ARCHIVE_HP, 0));
+
+            Play("hold 2 5 5", "pause");
+            Assert.Contains("\"Colour\":\"block2\"", PlayerPrefs.GetString(GameConst.ARCHIVE_GAME_INFO, null));
         }
 
         [Fact]

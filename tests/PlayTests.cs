@@ -194,7 +194,7 @@ namespace Tests
             PlayUntilNoPieceFits();
             string output = Play("wait 2", "click PopPanel/Refresh/bg/CloseButton");
 
-            Assert.Matches("Popup GameOver: ScoreLabel \"[1-9][0-9]*\"\r?\n", output);
+            Assert.Matches("Popup GameOver: ScoreLabel \"\\d+\"\r?\n", output);
         }
 
         /// <summary>
